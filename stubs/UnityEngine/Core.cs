@@ -34,7 +34,7 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? (original as Component).gameObject;
 			var map = new Dictionary<object, object>();
-			GameObject copy = Copy(source.transform, map).gameObject;
+			GameObject copy = Copy(source.transform, null, map).gameObject;
 			foreach (var pair in map)
 				if (pair.Key is Component c && !(c is Transform))
 					CopyFields(c, (Component)pair.Value, map);
@@ -45,9 +45,10 @@ namespace UnityEngine
 			return (T)map[original];
 		}
 
-		static Transform Copy(Transform t, Dictionary<object, object> map)
+		static Transform Copy(Transform t, Transform parent, Dictionary<object, object> map)
 		{
 			var go = new GameObject(t.name) { tag = t.tag, activeSelf = t.gameObject.activeSelf };
+			go.transform.parent = parent;
 			map[t.gameObject] = go;
 			map[t] = go.transform;
 			go.transform.localPosition = t.localPosition;
@@ -56,7 +57,7 @@ namespace UnityEngine
 			foreach (var c in t.gameObject.components.Skip(1))
 				map[c] = go.Add((Component)Activator.CreateInstance(c.GetType(), true), false);
 			foreach (var child in t.children)
-				Copy(child, map).SetParent(go.transform);
+				Copy(child, go.transform, map);
 			return go.transform;
 		}
 
@@ -270,9 +271,7 @@ namespace UnityEngine
 			Logs.Clear();
 			loaded = false;
 			Time.Reset();
-			Input.SetKey(null, false);
-			Input.SetMouse(false, 0, 0);
-			Input.SetTouches();
+			Input.Reset();
 			PlayerPrefs.Load(null);
 			SystemInfo.Reset();
 			QualitySettings.SetQualityLevel(0);

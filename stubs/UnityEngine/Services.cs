@@ -44,6 +44,7 @@ namespace UnityEngine
 		}
 		public static void SetMouse(bool down, float x, float y) { mouse = down; pointer = new Vector3(x, y, 0); }
 		public static void SetTouches(params Touch[] t) => touches = t;
+		internal static void Reset() { held.Clear(); now.Clear(); last.Clear(); mouse = mouseNow = mouseLast = false; touches = new Touch[0]; }
 		internal static void Frame() { last = now; now = new HashSet<string>(held); mouseLast = mouseNow; mouseNow = mouse; }
 
 		public static bool GetKey(string key) => now.Contains(key);
@@ -78,7 +79,7 @@ namespace UnityEngine
 		public static float GetFloat(string key) => Get(key);
 		public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
 		public static void SetFloat(string key, float value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
-				public static IEnumerable<string> Lines => values.OrderBy(p => p.Key).Select(p => p.Key + "=" + p.Value);
+		public static IEnumerable<string> Lines => values.OrderBy(p => p.Key).Select(p => p.Key + "=" + p.Value);
 	}
 
 	public static class SystemInfo
