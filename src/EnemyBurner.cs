@@ -32,9 +32,9 @@ public class EnemyBurner : MonoBehaviour
 
     void Update()
     {
-        // Score must be called once per death, otherwise ManDead never equals ManMax and waves
-        // stall.
-        if(ManDead == ManMax)
+        // Allies' deaths also send Score, and several deaths can land in one frame, so the count
+        // may pass ManMax; the wave still ends then.
+        if(ManDead >= ManMax)
         {
             Manhas = true;
             manVoid();
