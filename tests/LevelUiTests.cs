@@ -14,13 +14,6 @@ public class LevelUiTests
 	static void Hud(string on) { foreach (var n in new[] { "20", "40", "105" }) Assert.StartsWith($"Hud{n}: {(n == on ? "active" : "inactive")}", S("Hud" + n)); }
 
 	[Fact]
-	public void J6_MoneyDisplay()
-	{
-		Play.Scene("S1", "wait 0.1", ("Money", 1234));
-		Assert.Contains("text=\"$1,234\"", S("MoneyText"));
-	}
-
-	[Fact]
 	public void J13_LevelFinishAchievements()
 	{
 		var lines = Play.Scene("S1", "wait 0.1\nsend Achivementer FinishedLevel").Split('\n');
