@@ -99,7 +99,7 @@ public class ManAchivements : MonoBehaviour {
 		}
 		yield return new WaitForSeconds(0.5f);
 		if (PlayerPrefs.GetInt("KilledTurret") >= 100 && Social.localUser.authenticated){
-			Social.ReportProgress("ACHIEVEMENT_ID_2", 100.0f, (bool success) => {
+			Social.ReportProgress("ACHIEVEMENT_ID_5", 100.0f, (bool success) => {
 				if (success) {
 					Debug.Log("You've successfully logged in");
 				}else{

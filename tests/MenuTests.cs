@@ -254,6 +254,9 @@ public class MenuTests
 		Assert.Contains("none", S("ContestMark"));
 		Assert.False(PlayerPrefs.HasKey("StartedContest"));
 		Assert.Contains("text=\"Leaderboard\"", S("LeaderBoardT"));
+		log = Play.Scene("Menu", "wait 5\nclick ShowList", ("ManKilled", 5), ("KilledTurret", 100));
+		Assert.Contains("Social: achievements: ACHIEVEMENT_ID_4 100, ACHIEVEMENT_ID_5 100", log);
+		Assert.DoesNotContain("ACHIEVEMENT_ID_2", log);
 	}
 
 	[Fact]
