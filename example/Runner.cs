@@ -126,7 +126,7 @@ public static class Runner
 					break;
 				case "drag": Touch(AimPoint.x, AimPoint.y, N(1) / 10, N(2) / 10, TouchPhase.Moved, 10); break;
 				case "touch": Touch(N(1), N(2), 0, 0, TouchPhase.Began, 1); break;
-				case "key": Input.SetKey(w[1], true); Frames(Math.Max(1, S(N(2)))); Input.SetKey(w[1], false); break;
+				case "key": Input.SetKey(w[1], true); Frames(Math.Max(1, S(N(2)))); Input.SetKey(w[1], false); Frames(1); break;
 				case "slider":
 					var sl = Find(head)?.GetComponent<Slider>();
 					if (sl) sl.value = N(w.Length - 1); else Miss();
