@@ -96,7 +96,7 @@ public static class LevelScene
 		// The plane; the camera rig hangs 12 m under it, yaw 90 looks at the circle's centre
 		var plane = O("AC130", null, 240, 150, 0); plane.tag = "Player";
 		Add<SphereCollider>(plane).radius = 10;
-		var hp = Add<AC130Health>(plane); hp.Health = 100; hp.MyAudio = Add<AudioSource>(plane);
+		var hp = Add<AC130Health>(plane); hp.Health = 100; hp.RecoverSpeed = 1; hp.MyAudio = Add<AudioSource>(plane);
 		hp.MyClips = new[] { Runner.Clip("PlaneHit1"), Runner.Clip("PlaneHit2") }; hp.Mayday = Runner.Clip("Mayday");
 		var ff = Add<FlyingFollow>(plane); ff.Path = path; ff.Speed = 2;
 		for (int i = 0; i < 4; i++) Add<TurnPerv>(O("Prop" + (i + 1), plane.transform, i * 6 - 9, 1, 3)).Speed = 1000;

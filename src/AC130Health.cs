@@ -9,7 +9,7 @@ public class AC130Health : MonoBehaviour
     public float Armor;
     public float Recover;
     float healtLast;
-    float RecoverSpeed;
+    public float RecoverSpeed;
 
 
     public Transform myRoute;
@@ -28,6 +28,7 @@ public class AC130Health : MonoBehaviour
         // Each PlaneHealth level adds 20; e.g. base 100 at level 3 gives 160.
         Health = Health + 20 * PlayerPrefs.GetInt("PlaneHealth");
         HealthStart = Health;
+        healtLast = Health;
         // Each PlaneHealth level also widens the bar frame by 0.4 in x.
         PLHealthBar.transform.parent.localScale = new Vector3(PLHealthBar.transform.parent.localScale.x +0.4f * PlayerPrefs.GetInt("PlaneHealth"), PLHealthBar.transform.parent.localScale.y, PLHealthBar.transform.parent.localScale.z);
     }
@@ -106,6 +107,7 @@ public class AC130Health : MonoBehaviour
         {
             PlayerPrefs.SetFloat("lastS", Time.time);
             GameObject.Find("DeathPanel").transform.GetChild(5).gameObject.SetActive(true);
+            GameObject.Find("ADTimer").GetComponent<Image>().fillAmount = 0;
             // While set, Update fills the ADTimer image toward 1 at one unit per second during the
             // 3-second wait.
             ADTimer = true;

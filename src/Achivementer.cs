@@ -11,8 +11,8 @@ public class Achivementer : MonoBehaviour
 
     void FinishedLevel()
     {
-        // Only a null code skips a report.
-        if (Ach1Code != null)
+        // A null or empty code skips a report.
+        if (!string.IsNullOrEmpty(Ach1Code))
         {
 
             if (Social.localUser.authenticated)
@@ -31,7 +31,7 @@ public class Achivementer : MonoBehaviour
             }
         }
 
-        if (Ach2Code != null)
+        if (!string.IsNullOrEmpty(Ach2Code))
         {
 
             if (Social.localUser.authenticated)

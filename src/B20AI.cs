@@ -49,9 +49,6 @@ public class B20AI : MonoBehaviour
 
             if (collision.transform.root.GetComponent<Animator>() != null)
             {
-                collision.transform.root.gameObject.SendMessage("YouDeath");
-
-
                 // AI, animation and navigation on the root are stopped before the ragdoll is
                 // enabled.
                 if (collision.transform.root.GetComponent<EnemySoldierAI>())

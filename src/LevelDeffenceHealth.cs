@@ -75,6 +75,7 @@ public class LevelDeffenceHealth : MonoBehaviour
         {
             PlayerPrefs.SetFloat("lastS", Time.time);
             GameObject.Find("DeathPanel").transform.GetChild(5).gameObject.SetActive(true);
+            GameObject.Find("ADTimer").GetComponent<Image>().fillAmount = 0;
             ADTimer = true;
             yield return new WaitForSeconds(3);
             GameObject.Find("Main Camera").SendMessage("Show");

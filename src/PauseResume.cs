@@ -32,6 +32,7 @@ public class PauseResume : MonoBehaviour {
 		if (Time.time - PlayerPrefs.GetFloat("lastS") > 120){
 			PlayerPrefs.SetFloat("lastS",Time.time);
 			GameObject.Find("DeathPanel").transform.GetChild(5).gameObject.SetActive(true);
+			GameObject.Find("ADTimer").GetComponent<UnityEngine.UI.Image>().fillAmount = 0;
 			ADTimer = true;
 			// Wait runs before timeScale is set to 0, so the 3 second countdown still advances.
 			yield return new WaitForSeconds (3);

@@ -35,5 +35,6 @@ public class ReklamInterstitial : MonoBehaviour
     
          
         reklamObjesi.Show();
+        reklamObjesi.LoadAd(new AdRequest.Builder().Build());
     }
 }

@@ -28,7 +28,7 @@ public class TurretSolider : MonoBehaviour
         StartPos = transform.localPosition;
 
         GunReady = true;
-        // Detaching AimHelper and AimPos stops them from turning with the soldier. AimHelper is
+        // Detaching AimHelper and AimPos stops them from turning with the soldier. Both are
         // destroyed separately in KillCounter.
         AimHelper.transform.parent = null;
         AimPos.transform.parent = null;
@@ -97,6 +97,7 @@ public class TurretSolider : MonoBehaviour
             OnceKill = true;
         };
         Destroy(AimHelper.gameObject);
+        Destroy(AimPos.gameObject);
         Destroy(this.gameObject);
     }
 

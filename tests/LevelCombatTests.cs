@@ -79,10 +79,13 @@ public class LevelCombatTests
 	[Fact]
 	public void J23_PlaneHealthAndDeath()
 	{
-		Play.Scene("S1", "wait 0.1", ("lastS", -200));
+		Play.Scene("S1", "wait 0.1", ("lastS", -200), ("PlaneRec", 1));
 		var hp = One<AC130Health>();
+		Assert.Equal(100, hp.Health);
 		HitPlane();
 		Assert.Contains("scale=(0.99, 1.00, 1.00)", Runner.Show("PlaneHealthBar"));
+		Wait(1);
+		Assert.Equal(100, hp.Health); // PlaneRec 1 lets it recover up to full, at RecoverSpeed 1 a second
 		hp.Health = 1;
 		HitPlane();
 		Assert.Contains("AC130 plays Mayday", Engine.Logs);

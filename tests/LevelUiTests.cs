@@ -153,8 +153,8 @@ public class LevelUiTests
 	[Fact]
 	public void J34_InterstitialAd()
 	{
-		var log = Play.Scene("S1", "wait 0.1\nsend Main Camera Show\nwait 0.1");
-		Assert.Contains("Ad: interstitial ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX shown", log);
+		var log = Play.Scene("S1", "wait 0.1\nsend Main Camera Show\nwait 0.1\nsend Main Camera Show\nwait 0.1");
+		Assert.Equal(2, log.Split('\n').Count(l => l == "Ad: interstitial ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX shown"));
 	}
 
 	[Fact]
