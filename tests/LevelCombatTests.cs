@@ -26,7 +26,7 @@ public class LevelCombatTests
 	static void Wait(float s) => Runner.Frames((int)System.Math.Round(s * 50));
 
 	[Fact]
-	public void J21_PlayerShells()
+	public void PlayerShells()
 	{
 		Play.Scene("S1", "wait 0.1");
 		Shoot(Cannon(0), V(0, 900, 0), V(0, 300, 0));
@@ -63,7 +63,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J22_EnemyBullets()
+	public void EnemyBullets()
 	{
 		Play.Scene("S1", "wait 0.1", ("Armor", 3));
 		HitPlane();
@@ -77,7 +77,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J23_PlaneHealthAndDeath()
+	public void PlaneHealthAndDeath()
 	{
 		Play.Scene("S1", "wait 0.1", ("lastS", -200), ("PlaneRec", 1));
 		var hp = One<AC130Health>();
@@ -104,7 +104,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J25_BaseHealthAndFall()
+	public void BaseHealthAndFall()
 	{
 		Play.Scene("S1", "wait 0.1", ("lastS", -200));
 		var ld = One<LevelDeffenceHealth>();
@@ -140,7 +140,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J26_WavesGrowWhenAllDied()
+	public void WavesGrowWhenAllDied()
 	{
 		Play.Scene("S1", "");
 		var bu = G("EnemyBorner").GetComponent<EnemyBurner>();
@@ -184,7 +184,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J27_EnemySoldiers()
+	public void EnemySoldiers()
 	{
 		Play.Scene("S1", "wait 0.1");
 		G("TurretSolider1").SetActive(false); // the ally would shoot it
@@ -216,7 +216,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J28_AlliedTurretSoldier()
+	public void AlliedTurretSoldier()
 	{
 		Play.Scene("S1", "");
 		Random.InitState(1);
@@ -243,7 +243,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J29_EnemyGunCar()
+	public void EnemyGunCar()
 	{
 		Play.Scene("S1", "");
 		Random.InitState(1);
@@ -272,7 +272,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J30_EnemyJeep()
+	public void EnemyJeep()
 	{
 		Play.Scene("S1", "wait 0.02");
 		var j = G("EnemyJeep").transform; var p = j.position;
@@ -282,7 +282,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J31_Recruits()
+	public void Recruits()
 	{
 		Play.Scene("S1", "wait 9.9", ("Recruit", 1));
 		Assert.Equal((true, false, false), (G("Recruit1").activeSelf, G("Recruit2").activeSelf, G("Recruit3").activeSelf));
@@ -295,7 +295,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J32_Ragdoll()
+	public void Ragdoll()
 	{
 		Play.Scene("S1", "wait 0.1");
 		var parts = Parts(GameObject.Find("EnemySoldier(Clone)"));
@@ -308,7 +308,7 @@ public class LevelCombatTests
 	}
 
 	[Fact]
-	public void J35_EffectLifetimes()
+	public void EffectLifetimes()
 	{
 		Play.Scene("S1", "wait 0.1");
 		var fx = Cannon(0).GetComponent<B20mm>().Effects;

@@ -14,7 +14,7 @@ public class LevelUiTests
 	static void Hud(string on) { foreach (var n in new[] { "20", "40", "105" }) Assert.StartsWith($"Hud{n}: {(n == on ? "active" : "inactive")}", S("Hud" + n)); }
 
 	[Fact]
-	public void J13_LevelFinishAchievements()
+	public void LevelFinishAchievements()
 	{
 		var lines = Play.Scene("S1", "wait 0.1\nsend Achivementer FinishedLevel").Split('\n');
 		Assert.Contains("Social: achievement CgkILevelDone progress 100", lines);
@@ -22,7 +22,7 @@ public class LevelUiTests
 	}
 
 	[Fact]
-	public void J15_AimingAndZoom()
+	public void AimingAndZoom()
 	{
 		Play.Scene("S1", "wait 0.1\ndrag 100 50\nwait 0.02");
 		// sensitivity 20 - (5 - 0.5*5) - (13 - 0.04*13) = 5.02; a drag turns by d * 5.02 * 0.02
@@ -44,7 +44,7 @@ public class LevelUiTests
 	}
 
 	[Fact]
-	public void J16_ThreeCannons()
+	public void ThreeCannons()
 	{
 		// heat per shot 3 - Cooler20; 105 mm ready 0.25 + 15 - Reload105 = 10.25 s after its shot
 		var log = Play.Scene("S1", "wait 0.1\n" + Fire, ("Cannon45", 1), ("Cannon105", 1), ("Cooler20", 1), ("Reload105", 5));
@@ -69,14 +69,14 @@ public class LevelUiTests
 	}
 
 	[Fact]
-	public void J17_ZoomDrivesSensitivity()
+	public void ZoomDrivesSensitivity()
 	{
 		Play.Scene("S1", "wait 0.1\nslider ZoomSlider 0.8");
 		Assert.Contains("value=0.4", S("SensivitySlider"));
 	}
 
 	[Fact]
-	public void J18_CameraEffectButtons()
+	public void CameraEffectButtons()
 	{
 		Play.Scene("S1", "wait 0.1", ("ImageEffects", 1), ("Quality", 3));
 		var c = Cam;
@@ -92,7 +92,7 @@ public class LevelUiTests
 	}
 
 	[Fact]
-	public void J19_ImageEffectsByQuality()
+	public void ImageEffectsByQuality()
 	{
 		foreach (var (fx, q, on) in new[] { (1, 3, true), (1, 2, false), (0, 5, false) })
 		{
@@ -105,7 +105,7 @@ public class LevelUiTests
 	}
 
 	[Fact]
-	public void J20_SandStormByQuality()
+	public void SandStormByQuality()
 	{
 		foreach (var q in new[] { 5, 4 })
 		{
@@ -115,7 +115,7 @@ public class LevelUiTests
 	}
 
 	[Fact]
-	public void J24_FlightPath()
+	public void FlightPath()
 	{
 		Play.Scene("S1", "wait 2.5");
 		// Speed 2: 2 % of the circle a second, clockwise from above, facing 1 % ahead
@@ -134,7 +134,7 @@ public class LevelUiTests
 	}
 
 	[Fact]
-	public void J33_PauseAndResume()
+	public void PauseAndResume()
 	{
 		var log = Play.Scene("S1", "wait 0.1\nclick PauseButton");
 		Assert.Contains("MenuSounds plays Click", log);
@@ -151,14 +151,14 @@ public class LevelUiTests
 	}
 
 	[Fact]
-	public void J34_InterstitialAd()
+	public void InterstitialAd()
 	{
 		var log = Play.Scene("S1", "wait 0.1\nsend Main Camera Show\nwait 0.1\nsend Main Camera Show\nwait 0.1");
 		Assert.Equal(2, log.Split('\n').Count(l => l == "Ad: interstitial ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX shown"));
 	}
 
 	[Fact]
-	public void J36_WaypointMarkers()
+	public void WaypointMarkers()
 	{
 		Play.Scene("S1", "wait 0.5");
 		GUITexture G(string n) => Runner.Find(n).GetComponent<GUITexture>();

@@ -10,7 +10,7 @@ public class MenuTests
 	const string Shop = "wait 0.1\nclick OpenShop\nwait 1\n";
 
 	[Fact]
-	public void J1_QualityTierFromDevice()
+	public void QualityTierFromDevice()
 	{
 		Play.Scene("Menu", "device 2048 1024 4\nwait 0.1");
 		Assert.Equal((4, 4, 1), (P("Quality"), P("QualityMax"), P("ImageEffects")));
@@ -30,7 +30,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J2_BackButtonQuits()
+	public void BackButtonQuits()
 	{
 		var log = Play.Scene("Menu", "wait 0.1\nkey escape 0.1\nwait 1");
 		Assert.Contains("Application.Quit", log);
@@ -38,7 +38,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_ChooseQualityLevel()
+	public void ChooseQualityLevel()
 	{
 		Play.Scene("Menu", "device 2048 1024 4\nwait 0.1\nclick Q2");
 		Assert.Equal(2, P("Quality"));
@@ -67,7 +67,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_SoundAndVibrationToggles()
+	public void SoundAndVibrationToggles()
 	{
 		Play.Scene("Menu", "wait 0.1");
 		Assert.Equal((1, 1), (P("Sound"), P("Vibration")));
@@ -84,7 +84,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_BuyLevelledUpgrade()
+	public void BuyLevelledUpgrade()
 	{
 		Play.Scene("Menu", Shop + "click PlaneHealth\nwait 0.3", ("Money", 5000));
 		Assert.Contains("text=\"Buy PlaneHealth for $100?\"", S("SureText"));
@@ -157,14 +157,14 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J6_MoneyDisplay()
+	public void MoneyDisplay()
 	{
 		Play.Scene("Menu", "wait 0.1", ("Money", 1234));
 		Assert.Contains("text=\"$1,234\"", S("Money"));
 	}
 
 	[Fact]
-	public void J7_MenuNavigation()
+	public void MenuNavigation()
 	{
 		Play.Scene("Menu", "wait 0.1\nclick OpenShop\nwait 0.5");
 		Assert.InRange(Pos("UpgradeMenu").x, 1, 1499);
@@ -177,7 +177,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J8_SlidingMenu()
+	public void SlidingMenu()
 	{
 		Play.Scene("Menu", Shop + "swipe 640 100");
 		Assert.True(Pos("SlidingMenu").x < -9);
@@ -190,7 +190,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J9_ScrollingText()
+	public void ScrollingText()
 	{
 		Play.Scene("Menu", "wait 1");
 		Assert.InRange(Pos("News").x, 599, 601);
@@ -199,7 +199,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J10_UnlockedLevelLoads()
+	public void UnlockedLevelLoads()
 	{
 		Play.Scene("Menu", "wait 0.1", ("ManKilled", 20));
 		Assert.Contains("none", S("Level2Lock"));
@@ -229,7 +229,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J11_GooglePlaySignIn()
+	public void GooglePlaySignIn()
 	{
 		var log = Play.Scene("Menu", "wait 0.1");
 		Assert.Contains("Social: user signed in\nYou've successfully logged in", log);
@@ -238,7 +238,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J12_LeaderboardContestAndAchievements()
+	public void LeaderboardContestAndAchievements()
 	{
 		var log = Play.Scene("Menu", "wait 4.2\nclick ShowList\nclick ShowLeader", ("ManKilled", 220), ("KilledTurret", 10));
 		Assert.Contains("Social: score 220 to board LEADERBOARD_NORMAL", log);
@@ -271,7 +271,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J14_MenuSoundsPlayAndEveryMessageIsReceived()
+	public void MenuSoundsPlayAndEveryMessageIsReceived()
 	{
 		var log = Play.Scene("Menu", "device 2048 1024 4\nwait 0.5\nclick Q2\nclick Q5\nclick Sound\nclick Vibration\nclick ContestCheck\nclick ShowList\nclick ShowLeader\n"
 			+ "click OpenShop\nwait 1\nclick PlaneHealth\nwait 0.3\nclick Yes\nclick Cannon45\nwait 0.3\nclick Yes\nclick Armor\nwait 0.3\nclick No\nswipe 640 300\n"
