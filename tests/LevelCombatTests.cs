@@ -180,7 +180,7 @@ public class LevelCombatTests
 		for (int i = 0; i < 3; i++) men[i].transform.position = V(-60 + i, 1, 0);
 		Shoot(Cannon(2), V(-60, 1.7f, 0), V(-60, 6, 0)); // one blast takes the whole wave
 		Wait(9);
-		Assert.Equal(4, One<EnemyBurner>().ManMax); // fails: ManDead goes 0, 1, 4 and never equals ManMax 3
+		Assert.Equal(4, One<EnemyBurner>().ManMax); // ManDead goes 0, 1, 4, past ManMax 3, and the wave still ends
 	}
 
 	[Fact]
